@@ -1,0 +1,65 @@
+using System;
+using System.Data;
+using System.Windows.Forms;
+
+namespace WeiXin3D
+{
+    public partial class frmCJResult : Form
+    {
+        ActConfig _config;
+        DBHelper _dbHelper = null;
+
+        public frmCJResult(ActConfig config)
+        {
+            InitializeComponent();
+            this.Text = "抽奖结果--" + ActConfig.AppTitle;
+            // Only the designer columns fxh, fimg, name and addtime are shown.
+            grddh.AutoGenerateColumns = false;
+            grddh.DataSource = config.DTCJ;
+            _config = config;
+        }
+
+        private void tldel_Click(object sender, EventArgs e)
+        {
+            if (grddh.SelectedRows.Count == 0)
+            {
+                Msg.ShowMsg("请选择要删除的行");
+                return;
+            }
+            if (Msg.ShowQuery("确定删除选中的中奖信息?") == DialogResult.OK)
+            {
+                if (_dbHelper == null)
+                {
+                    _dbHelper = new DBHelper();
+                }
+                // Each winner is deleted remotely by id, token and event id, then removed from
+                // DTCJ. Rows with no DataRowView are skipped.
+                foreach (DataGridViewRow dr in grddh.SelectedRows)
+                {
+                    var drv = dr.DataBoundItem as DataRowView;
+                    if (drv != null)
+                    {
+                        _dbHelper.DeleteLotty(drv["id"].ToString(), _config.Token, _config.ActID);
+                        _config.DTCJ.Rows.Remove(drv.Row);
+                    }
+                }
+                _config.DTCJ.AcceptChanges();
+                Msg.ShowMsg("删除成功");
+            }
+        }
+
+        private void grddh_RowStateChanged(object sender, DataGridViewRowStateChangedEventArgs e)
+        {
+          
+        }
+
+        private void tlrefresh_Click(object sender, EventArgs e)
+        {
+            // DTCJ is cleared and reloaded through frmMain. The grid is then rebound to whatever
+            // table DTCJ now holds.
+            _config.DTCJ = null;
+            frmMain.GetInstance(_config).LoadCJResult();
+            grddh.DataSource = _config.DTCJ;
+        }
+    }
+}
