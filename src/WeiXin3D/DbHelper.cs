@@ -21,7 +21,8 @@ namespace WeiXin3D
 
         public DBHelper()
         {
-            dbCon = new DBConnect(DBTypeEnum.MySQL,MySQLConnstr);
+            // The appSettings entry MySQLConnstr, when present, points the program at another server.
+            dbCon = new DBConnect(DBTypeEnum.MySQL, System.Configuration.ConfigurationManager.AppSettings["MySQLConnstr"] ?? MySQLConnstr);
            
         }
        /// <summary>
@@ -127,6 +128,23 @@ namespace WeiXin3D
             dbCon.ExecuteNonQuery(cmd);
 
         }
+        /// <summary>
+        /// 添加中奖纪录
+        /// </summary>
+        /// <param name="token"></param>
+        /// <param name="actId"></param>
+        /// <param name="uid"></param>
+        /// <param name="addTime">milliseconds since 1970 UTC, as LoadCJResult reads it</param>
+        public void AddLotty(string token, string actId, string uid, string addTime)
+        {
+            string sql = "insert into tp_3dwall_lottery (token, signinid, uid, addTime) values (?token, ?actid, ?uid, ?addTime)";
+            IDbCommand cmd = dbCon.CreateCmd(sql);
+            dbCon.AddCmdParamWithValue(cmd, "?token", token);
+            dbCon.AddCmdParamWithValue(cmd, "?actid", actId);
+            dbCon.AddCmdParamWithValue(cmd, "?uid", uid);
+            dbCon.AddCmdParamWithValue(cmd, "?addTime", addTime);
+            dbCon.ExecuteNonQuery(cmd);
+        }
 
         int timeFlag;
         public bool LoadUserInfo(ActConfig config)
@@ -178,7 +196,9 @@ namespace WeiXin3D
                                         req.URL = r["headimgurl"].ToString();
                                         req.DownloadFile(tempFile);
 
-                                        Bitmap bitmap = new Bitmap(tempFile);
+                                        // System.Drawing hands the path on as it is, so the
+                                        // backslashes become the platform's separator first.
+                                        Bitmap bitmap = new Bitmap(tempFile.Replace('\\', Path.DirectorySeparatorChar));
                                         // Bitmap(Image, Size) stretches to 260x260 whatever the
                                         // source aspect ratio.
                                         Bitmap newbit = new Bitmap(bitmap, new Size(260, 260));
@@ -186,7 +206,7 @@ namespace WeiXin3D
                                         {
                                             File.Delete(saveFile);
                                         }
-                                        newbit.Save(saveFile);
+                                        newbit.Save(saveFile.Replace('\\', Path.DirectorySeparatorChar));
                                         newbit.Dispose();
                                     }
                                     }

@@ -23,8 +23,8 @@ namespace WeiXin3D
         /// <param name="msg"></param>
         public static void ShowError(string msg)
         {
-            // Uses the same Asterisk icon as ShowMsg, so errors and ordinary messages look alike.
-            MessageBox.Show(msg, ActConfig.AppTitle, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+            // Uses the Error icon, so errors stand apart from ordinary messages.
+            MessageBox.Show(msg, ActConfig.AppTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
         /// <summary>
