@@ -164,23 +164,25 @@ namespace WeiXin3D.Tests
             free.Stop();
             listener.Prefixes.Add(Url);
             listener.Start();
-            new Thread(() =>
+            // Callbacks rather than a waiting thread, so no thread is left blocked when the tests end.
+            AsyncCallback next = null;
+            next = ar =>
             {
-                while (listener.IsListening)
+                try
                 {
-                    try
-                    {
-                        HttpListenerContext ctx = listener.GetContext();
-                        byte[] body = handle(ctx);
-                        ctx.Response.ContentLength64 = body.Length;
-                        ctx.Response.OutputStream.Write(body, 0, body.Length);
-                        ctx.Response.Close();
-                    }
-                    catch (Exception)
-                    {
-                    }
+                    HttpListenerContext ctx = listener.EndGetContext(ar);
+                    listener.BeginGetContext(next, null);
+                    byte[] body = handle(ctx);
+                    ctx.Response.KeepAlive = false;
+                    ctx.Response.ContentLength64 = body.Length;
+                    ctx.Response.OutputStream.Write(body, 0, body.Length);
+                    ctx.Response.Close();
                 }
-            }) { IsBackground = true }.Start();
+                catch (Exception)
+                {
+                }
+            };
+            listener.BeginGetContext(next, null);
         }
 
         /// <summary>Serves a 100x80 JPEG photo at every path.</summary>
