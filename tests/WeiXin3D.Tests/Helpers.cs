@@ -47,7 +47,9 @@ namespace WeiXin3D.Tests
                     }
                     else if (onDialog != null)
                     {
-                        onDialog(f);
+                        // Run after the tick, so the timer also answers the boxes that the dialog shows.
+                        Form dialog = f;
+                        f.BeginInvoke((MethodInvoker)(() => onDialog(dialog)));
                     }
                 }
             };
