@@ -501,10 +501,10 @@ namespace RallaDex.Services.Task
                 bool inRang = false;
                 foreach (DateTime day in _taskMonthDate)
                 {
-                    // Matches the full date including month and year, not just the day of the
-                    // month. The default list holds only the first of the month in which the task
-                    // was created.
-                    if (day.ToString("yyyy-MM-dd") == DateTime.Now.ToString("yyyy-MM-dd"))
+                    // Matches the day of the month only, as Week matches the day of the week. The
+                    // default list holds the 1st, so by default the task runs on the 1st of every
+                    // month.
+                    if (day.Day == DateTime.Now.Day)
                     {
                         inRang = true;
                         break;

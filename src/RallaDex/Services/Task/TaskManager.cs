@@ -123,7 +123,11 @@ namespace RallaDex.Services.Task
                     // manager after it is gone; detaching a handler that was never attached does
                     // nothing.
                     taskHold.ExecTaskException -= new EventHandler<TaskExceptionDataArg>(TaskExceptionHandle);
-                    taskHold.Dispose();
+                    // The registered task itself, passed in again, is started as it is.
+                    if (taskHold != task)
+                    {
+                        taskHold.Dispose();
+                    }
                 }
 
                 // Replacing under the same name keeps one entry per name; the old instance is
@@ -131,9 +135,8 @@ namespace RallaDex.Services.Task
                 _listTask[task.TaskName] = task;
             }
             
-            // Attached here for both branches, so a task that was first registered through AddTask
-            // and is passed in again gets the handler a second time and its errors are logged and
-            // forwarded twice.
+            // Attached here for both branches; a task that is passed in again was detached above,
+            // so it holds the handler once and its errors are logged and forwarded once.
             task.ExecTaskException += new EventHandler<TaskExceptionDataArg>(TaskExceptionHandle);
             task.Start();
         }
