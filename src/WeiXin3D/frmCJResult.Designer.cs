@@ -65,6 +65,7 @@ namespace WeiXin3D
             this.grddh.Size = new System.Drawing.Size(610, 360);
             this.grddh.TabIndex = 1;
             this.grddh.RowStateChanged += new System.Windows.Forms.DataGridViewRowStateChangedEventHandler(this.grddh_RowStateChanged);
+            this.grddh.CellFormatting += new System.Windows.Forms.DataGridViewCellFormattingEventHandler(this.grddh_CellFormatting);
             // 
             // toolStrip1
             // 

@@ -53,6 +53,17 @@ namespace WeiXin3D
           
         }
 
+        private void grddh_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
+        {
+            // A winner without a photo has fimg DBNull, which Mono's image cell fails to convert
+            // on every paint, so it is shown as no image.
+            if (e.Value == DBNull.Value && grddh.Columns[e.ColumnIndex] == colimg)
+            {
+                e.Value = null;
+                e.FormattingApplied = true;
+            }
+        }
+
         private void tlrefresh_Click(object sender, EventArgs e)
         {
             // DTCJ is cleared and reloaded through frmMain. The grid is then rebound to whatever

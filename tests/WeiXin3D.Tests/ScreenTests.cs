@@ -110,13 +110,10 @@ namespace WeiXin3D.Tests
         public void ResultsDeleteTheSelectedWinner()
         {
             ActConfig config = Setup.Config();
+            // Winners without photos.
+            Db.Guest(config, 9321, "first", "");
+            Db.Guest(config, 9322, "second", "");
             DBHelper db = new DBHelper();
-            using (Server photos = Server.Photos())
-            {
-                Db.Guest(config, 9321, "first", photos.Url + "1.jpg");
-                Db.Guest(config, 9322, "second", photos.Url + "2.jpg");
-                db.LoadUserInfo(config);
-            }
             db.AddLotty(config.Token, "1", "9321", "1000");
             db.AddLotty(config.Token, "1", "9322", "2000");
             frmMain main = frmMain.GetInstance(config);
