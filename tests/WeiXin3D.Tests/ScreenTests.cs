@@ -20,6 +20,34 @@ namespace WeiXin3D.Tests
         }
 
         [Fact]
+        public void LauncherShowsItsPicturesAndAnswersItsKeys()
+        {
+            ActConfig config = Setup.Config();
+            frmMain main = frmMain.GetInstance(config);
+            try
+            {
+                main.Show();
+                foreach (string pic in new[] { "picqd", "piccj", "picset", "pictureBox1" })
+                {
+                    Assert.NotNull(((PictureBox)UI.Get(main, pic)).Image);
+                }
+                // The Flash control was found, so nothing needs registering.
+                Assert.Equal("", ((Label)UI.Get(main, "lblstate")).Text);
+
+                // Alt+E shows the results, Alt+S the draw.
+                Form results = null;
+                UI.Run(() => Press(main, Keys.Alt | Keys.E), dlg => { results = dlg; dlg.Close(); });
+                Assert.IsType<frmCJResult>(results);
+                Press(main, Keys.Alt | Keys.S);
+                Assert.Contains("file\\lottery.swf (playing)", Flash((Form)UI.Get(main, "frmcj")).Text);
+            }
+            finally
+            {
+                main.Close();
+            }
+        }
+
+        [Fact]
         public void CheckInScreenShowsTheGuestsOfEachPoll()
         {
             ActConfig config = Setup.Config();
