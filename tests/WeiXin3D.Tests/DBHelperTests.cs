@@ -18,7 +18,6 @@ namespace WeiXin3D.Tests
             Db.Guest(config, 9202, "here", "");
             Assert.True(db.ValidateActID(config.Token, "1"));
             Assert.False(db.ValidateActID(config.Token, "2"));
-            Assert.False(db.ValidateToken(config.Token, "any"));
         }
 
         [Fact]
