@@ -103,22 +103,23 @@ namespace WeiXin3D.Tests
         public void UploadFilePutsBytesAndFiles()
         {
             byte[] data = Enumerable.Range(0, 2500).Select(i => (byte)i).ToArray();
-            using (Server server = Recorder(new byte[0]))
+            using (Server server = Recorder(Encoding.UTF8.GetBytes("ok")))
             {
-                HttpRequest req = new HttpRequest { URL = server.Url, Method = "POST", BufferSize = 1000 };
-                // UploadFile reads no response, so the server may still be receiving.
+                HttpRequest req = new HttpRequest { URL = server.Url, Method = "POST", BufferSize = 1000, TimeOut = 5000 };
                 Assert.Equal("", req.UploadFile(data));
-                Assert.True(SpinWait.SpinUntil(() => received != null, 10000));
                 Assert.Equal("PUT", method);
                 Assert.Equal(data, received);
 
                 string file = Path.GetTempFileName();
                 File.WriteAllBytes(file, data.Reverse().ToArray());
-                received = null;
                 Assert.Equal("", req.UploadFile(file));
-                Assert.True(SpinWait.SpinUntil(() => received != null, 10000));
                 Assert.Equal(data.Reverse(), received);
                 File.Delete(file);
+
+                // Each upload releases its connection, so later requests to the server still complete.
+                Assert.Equal("", new HttpRequest { URL = server.Url, TimeOut = 5000 }.UploadFile(new byte[] { 7 }));
+                Assert.Equal(new byte[] { 7 }, received);
+                Assert.Equal("ok", new HttpRequest { URL = server.Url, TimeOut = 5000 }.SendRequest());
             }
         }
     }

@@ -407,6 +407,7 @@ namespace RallaDex.Services.Client
                     size += len;
                 }
                 upLoad.Close();
+                request.GetResponse().Close();
                 // An empty string means success, and any other value is an error message.
                 return "";
             }
