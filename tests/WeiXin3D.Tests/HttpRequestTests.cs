@@ -70,10 +70,18 @@ namespace WeiXin3D.Tests
         public void SendRequestAsyncSendsTheRequest()
         {
             ManualResetEvent done = new ManualResetEvent(false);
-            using (Server server = new Server(ctx => { done.Set(); return new byte[0]; }))
+            int count = 0;
+            using (Server server = new Server(ctx => { Interlocked.Increment(ref count); done.Set(); return Encoding.UTF8.GetBytes("ok"); }))
             {
                 new HttpRequest { URL = server.Url }.SendRequestAsync();
                 Assert.True(done.WaitOne(10000));
+
+                // Each response is closed, so later requests to the server still complete.
+                HttpRequest req = new HttpRequest { URL = server.Url, TimeOut = 5000 };
+                req.SendRequestAsync(req.CreateRequest());
+                req.SendRequestAsync(req.CreateRequest());
+                Assert.True(SpinWait.SpinUntil(() => count == 3, 10000));
+                Assert.Equal("ok", req.SendRequest());
             }
         }
 
@@ -105,7 +113,8 @@ namespace WeiXin3D.Tests
             byte[] data = Enumerable.Range(0, 2500).Select(i => (byte)i).ToArray();
             using (Server server = Recorder(Encoding.UTF8.GetBytes("ok")))
             {
-                HttpRequest req = new HttpRequest { URL = server.Url, Method = "POST", BufferSize = 1000, TimeOut = 5000 };
+                // The file is the whole body, whatever PostData holds.
+                HttpRequest req = new HttpRequest { URL = server.Url, Method = "POST", PostData = "a=1", BufferSize = 1000, TimeOut = 5000 };
                 Assert.Equal("", req.UploadFile(data));
                 Assert.Equal("PUT", method);
                 Assert.Equal(data, received);
@@ -120,6 +129,11 @@ namespace WeiXin3D.Tests
                 Assert.Equal("", new HttpRequest { URL = server.Url, TimeOut = 5000 }.UploadFile(new byte[] { 7 }));
                 Assert.Equal(new byte[] { 7 }, received);
                 Assert.Equal("ok", new HttpRequest { URL = server.Url, TimeOut = 5000 }.SendRequest());
+            }
+            // An upload that the server refuses fails.
+            using (Server server = new Server(ctx => { ctx.Response.StatusCode = 403; return new byte[0]; }))
+            {
+                Assert.Throws<WebException>(() => new HttpRequest { URL = server.Url }.UploadFile(data));
             }
         }
     }

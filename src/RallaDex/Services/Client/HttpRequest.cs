@@ -208,13 +208,22 @@ namespace RallaDex.Services.Client
         public void SendRequestAsync(HttpWebRequest request)
         {
             InvokeMethodEventHandle doWork = new InvokeMethodEventHandle(this.SendRequest);
-            doWork.BeginInvoke(request, new AsyncCallback(OnInvokeOperationCompleted), null);
+            doWork.BeginInvoke(request, new AsyncCallback(OnInvokeOperationCompleted), doWork);
         }
 
         private delegate Stream InvokeMethodEventHandle(HttpWebRequest request);
 
         private void OnInvokeOperationCompleted(IAsyncResult asyncResult)
         {
+            // The response stream is closed, so the connection is free for later requests. A failed
+            // request has no stream, and its exception reaches no caller.
+            try
+            {
+                ((InvokeMethodEventHandle)asyncResult.AsyncState).EndInvoke(asyncResult).Close();
+            }
+            catch (WebException)
+            {
+            }
         }
         #endregion
 
@@ -383,7 +392,18 @@ namespace RallaDex.Services.Client
         /// <returns></returns>
         private string uploadData(Byte[] fileData)
         {
-            WebRequest request = CreateRequest();
+            // The file is the whole body, so CreateRequest must not write PostData first.
+            string postData = PostData;
+            WebRequest request;
+            try
+            {
+                PostData = null;
+                request = CreateRequest();
+            }
+            finally
+            {
+                PostData = postData;
+            }
             // The request is sent with the current Windows user's credentials.
             request.Credentials = System.Net.CredentialCache.DefaultCredentials;
             // The Method property is ignored here, and uploads always use PUT.
