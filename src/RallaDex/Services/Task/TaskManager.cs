@@ -246,14 +246,17 @@ namespace RallaDex.Services.Task
         /// </summary>
         public static void StartAllTask()
         {
-            // Enumerating Keys is not covered by the synchronized wrapper; adding or removing
-            // tasks from another thread during this loop throws InvalidOperationException.
-            foreach (string skey in _listTask.Keys)
+            // Enumerating Keys is not covered by the synchronized wrapper, so the loop holds its
+            // lock; a task added or removed from another thread waits until the loop is done.
+            lock (_listTask.SyncRoot)
             {
-                Task t = _listTask[skey] as Task;
-                if (t != null)
+                foreach (string skey in _listTask.Keys)
                 {
-                    t.Start();
+                    Task t = _listTask[skey] as Task;
+                    if (t != null)
+                    {
+                        t.Start();
+                    }
                 }
             }
         }
@@ -263,12 +266,15 @@ namespace RallaDex.Services.Task
         /// </summary>
         public static void StopAllTask()
         {
-            foreach (string skey in _listTask.Keys)
+            lock (_listTask.SyncRoot)
             {
-                Task t = _listTask[skey] as Task;
-                if (t != null)
+                foreach (string skey in _listTask.Keys)
                 {
-                    t.Stop();
+                    Task t = _listTask[skey] as Task;
+                    if (t != null)
+                    {
+                        t.Stop();
+                    }
                 }
             }
         }
@@ -278,18 +284,21 @@ namespace RallaDex.Services.Task
         /// </summary>
         public static void ClearAllTask()
         {
-            foreach (string skey in _listTask.Keys)
+            lock (_listTask.SyncRoot)
             {
-                Task t = _listTask[skey] as Task;
-                if (t != null)
+                foreach (string skey in _listTask.Keys)
                 {
-                    t.ExecTaskException -= new EventHandler<TaskExceptionDataArg>(TaskExceptionHandle);
-                    t.Dispose();
+                    Task t = _listTask[skey] as Task;
+                    if (t != null)
+                    {
+                        t.ExecTaskException -= new EventHandler<TaskExceptionDataArg>(TaskExceptionHandle);
+                        t.Dispose();
+                    }
                 }
+                // Cleared after each task is detached and disposed, so no disposed task is left
+                // reachable by name.
+                _listTask.Clear();
             }
-            // Cleared after each task is detached and disposed, so no disposed task is left
-            // reachable by name.
-            _listTask.Clear();
         }
 
         /// <summary>
@@ -301,9 +310,12 @@ namespace RallaDex.Services.Task
             List<Task> lstTask = new List<Task>();
 
             // The returned list is a snapshot; later adds or removes do not change it.
-            foreach (Task t in _listTask.Values)
+            lock (_listTask.SyncRoot)
             {
-                lstTask.Add(t);
+                foreach (Task t in _listTask.Values)
+                {
+                    lstTask.Add(t);
+                }
             }
 
             return lstTask;
