@@ -202,6 +202,7 @@ namespace WeiXin3D
                                         // Bitmap(Image, Size) stretches to 260x260 whatever the
                                         // source aspect ratio.
                                         Bitmap newbit = new Bitmap(bitmap, new Size(260, 260));
+                                        bitmap.Dispose();
                                         if (File.Exists(saveFile))
                                         {
                                             File.Delete(saveFile);

@@ -71,7 +71,10 @@ namespace WeiXin3D
         {
             // The grid is bound to DTEffect, so edits made in the dialog show here without
             // rebinding.
-            new frmSetDH(config, dr).ShowDialog();
+            using (frmSetDH dh = new frmSetDH(config, dr))
+            {
+                dh.ShowDialog();
+            }
         }
 
         private void grddh_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
