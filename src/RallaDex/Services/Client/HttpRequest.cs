@@ -221,7 +221,7 @@ namespace RallaDex.Services.Client
             {
                 ((InvokeMethodEventHandle)asyncResult.AsyncState).EndInvoke(asyncResult).Close();
             }
-            catch (WebException)
+            catch (Exception)
             {
             }
         }
