@@ -25,23 +25,23 @@ namespace RallaDex.Services.Task
         /// <summary>
         /// 开始日期
         /// </summary>
-        private DateTime _startDay = DateTime.MinValue;
+        private DateTime _startDate = DateTime.MinValue;
         /// <summary>
         /// 结束日期
         /// </summary>
-        private DateTime _endDay = DateTime.MaxValue;
+        private DateTime _endDate = DateTime.MaxValue;
         /// <summary>
         /// 开始时间
         /// </summary>    
-        private string _startDate = "00:00:00";
+        private string _startTime = "00:00:00";
         /// <summary>
         /// 结束时间
         /// </summary>
-        private string _endDate = "23:59:59";
+        private string _endTime = "23:59:59";
         /// <summary>
         /// 周期频次
         /// </summary>
-        private TaskPeriod _taskCycl = TaskPeriod.Cycle;
+        private TaskPeriod _taskPeriod = TaskPeriod.Cycle;
         /// <summary>
         /// 指定周
         /// </summary>
@@ -109,8 +109,8 @@ namespace RallaDex.Services.Task
         /// </summary>
         public DateTime StartDate
         {
-            get { return this._startDay; }
-            set { this._startDay = value; }
+            get { return this._startDate; }
+            set { this._startDate = value; }
         }
 
         /// <summary>
@@ -118,8 +118,8 @@ namespace RallaDex.Services.Task
         /// </summary>
         public DateTime EndDate
         {
-            get { return this._endDay; }
-            set { this._endDay = value; }
+            get { return this._endDate; }
+            set { this._endDate = value; }
         }
 
         /// <summary>
@@ -127,8 +127,8 @@ namespace RallaDex.Services.Task
         /// </summary>
         public string StartTime
         {
-            get { return this._startDate; }
-            set { this._startDate = value; }
+            get { return this._startTime; }
+            set { this._startTime = value; }
         }
 
         /// <summary>
@@ -136,14 +136,14 @@ namespace RallaDex.Services.Task
         /// </summary>
         public string EndTime
         {
-            get { return this._endDate; }
-            set { this._endDate = value; }
+            get { return this._endTime; }
+            set { this._endTime = value; }
         }
 
         /// <summary>
         /// 任务频次
         /// </summary>
-        public TaskPeriod TaskPeriod { get { return this._taskCycl; } set { this._taskCycl = value; } }
+        public TaskPeriod TaskPeriod { get { return this._taskPeriod; } set { this._taskPeriod = value; } }
 
         /// <summary>
         /// 指定周
