@@ -32,40 +32,40 @@ namespace WeiXin3D
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle1 = new System.Windows.Forms.DataGridViewCellStyle();
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle2 = new System.Windows.Forms.DataGridViewCellStyle();
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle3 = new System.Windows.Forms.DataGridViewCellStyle();
-            this.grddh = new System.Windows.Forms.DataGridView();
+            this.grdcj = new System.Windows.Forms.DataGridView();
             this.toolStrip1 = new System.Windows.Forms.ToolStrip();
             this.tldel = new System.Windows.Forms.ToolStripButton();
             this.tlrefresh = new System.Windows.Forms.ToolStripButton();
             this.colxh = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.colimg = new System.Windows.Forms.DataGridViewImageColumn();
-            this.coldh = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            this.colcs = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            ((System.ComponentModel.ISupportInitialize)(this.grddh)).BeginInit();
+            this.colname = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.coltime = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            ((System.ComponentModel.ISupportInitialize)(this.grdcj)).BeginInit();
             this.toolStrip1.SuspendLayout();
             this.SuspendLayout();
             // 
-            // grddh
+            // grdcj
             // 
-            this.grddh.AllowUserToAddRows = false;
-            this.grddh.AllowUserToDeleteRows = false;
-            this.grddh.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
+            this.grdcj.AllowUserToAddRows = false;
+            this.grdcj.AllowUserToDeleteRows = false;
+            this.grdcj.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
             | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.grddh.ColumnHeadersHeight = 30;
-            this.grddh.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
+            this.grdcj.ColumnHeadersHeight = 30;
+            this.grdcj.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
             this.colxh,
             this.colimg,
-            this.coldh,
-            this.colcs});
-            this.grddh.Location = new System.Drawing.Point(0, 43);
-            this.grddh.Name = "grddh";
-            this.grddh.ReadOnly = true;
-            this.grddh.RowTemplate.Height = 60;
-            this.grddh.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
-            this.grddh.Size = new System.Drawing.Size(610, 360);
-            this.grddh.TabIndex = 1;
-            this.grddh.RowStateChanged += new System.Windows.Forms.DataGridViewRowStateChangedEventHandler(this.grddh_RowStateChanged);
-            this.grddh.CellFormatting += new System.Windows.Forms.DataGridViewCellFormattingEventHandler(this.grddh_CellFormatting);
+            this.colname,
+            this.coltime});
+            this.grdcj.Location = new System.Drawing.Point(0, 43);
+            this.grdcj.Name = "grdcj";
+            this.grdcj.ReadOnly = true;
+            this.grdcj.RowTemplate.Height = 60;
+            this.grdcj.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
+            this.grdcj.Size = new System.Drawing.Size(610, 360);
+            this.grdcj.TabIndex = 1;
+            this.grdcj.RowStateChanged += new System.Windows.Forms.DataGridViewRowStateChangedEventHandler(this.grdcj_RowStateChanged);
+            this.grdcj.CellFormatting += new System.Windows.Forms.DataGridViewCellFormattingEventHandler(this.grdcj_CellFormatting);
             // 
             // toolStrip1
             // 
@@ -116,26 +116,26 @@ namespace WeiXin3D
             this.colimg.ReadOnly = true;
             this.colimg.Width = 80;
             // 
-            // coldh
+            // colname
             // 
-            this.coldh.DataPropertyName = "name";
+            this.colname.DataPropertyName = "name";
             dataGridViewCellStyle2.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleCenter;
-            this.coldh.DefaultCellStyle = dataGridViewCellStyle2;
-            this.coldh.FillWeight = 120F;
-            this.coldh.HeaderText = "姓名";
-            this.coldh.Name = "coldh";
-            this.coldh.ReadOnly = true;
-            this.coldh.Width = 120;
+            this.colname.DefaultCellStyle = dataGridViewCellStyle2;
+            this.colname.FillWeight = 120F;
+            this.colname.HeaderText = "姓名";
+            this.colname.Name = "colname";
+            this.colname.ReadOnly = true;
+            this.colname.Width = 120;
             // 
-            // colcs
+            // coltime
             // 
-            this.colcs.DataPropertyName = "addtime";
+            this.coltime.DataPropertyName = "addtime";
             dataGridViewCellStyle3.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleCenter;
-            this.colcs.DefaultCellStyle = dataGridViewCellStyle3;
-            this.colcs.HeaderText = "中奖时间";
-            this.colcs.Name = "colcs";
-            this.colcs.ReadOnly = true;
-            this.colcs.Width = 150;
+            this.coltime.DefaultCellStyle = dataGridViewCellStyle3;
+            this.coltime.HeaderText = "中奖时间";
+            this.coltime.Name = "coltime";
+            this.coltime.ReadOnly = true;
+            this.coltime.Width = 150;
             // 
             // frmCJResult
             // 
@@ -143,12 +143,12 @@ namespace WeiXin3D
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(610, 403);
             this.Controls.Add(this.toolStrip1);
-            this.Controls.Add(this.grddh);
+            this.Controls.Add(this.grdcj);
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.Name = "frmCJResult";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "frmCJResult";
-            ((System.ComponentModel.ISupportInitialize)(this.grddh)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.grdcj)).EndInit();
             this.toolStrip1.ResumeLayout(false);
             this.toolStrip1.PerformLayout();
             this.ResumeLayout(false);
@@ -157,13 +157,13 @@ namespace WeiXin3D
         }
 
         #endregion
-        private System.Windows.Forms.DataGridView grddh;
+        private System.Windows.Forms.DataGridView grdcj;
         private System.Windows.Forms.ToolStrip toolStrip1;
         private System.Windows.Forms.ToolStripButton tldel;
         private System.Windows.Forms.ToolStripButton tlrefresh;
         private System.Windows.Forms.DataGridViewTextBoxColumn colxh;
         private System.Windows.Forms.DataGridViewImageColumn colimg;
-        private System.Windows.Forms.DataGridViewTextBoxColumn coldh;
-        private System.Windows.Forms.DataGridViewTextBoxColumn colcs;
+        private System.Windows.Forms.DataGridViewTextBoxColumn colname;
+        private System.Windows.Forms.DataGridViewTextBoxColumn coltime;
     }
 }

@@ -14,14 +14,14 @@ namespace WeiXin3D
             InitializeComponent();
             this.Text = "抽奖结果--" + ActConfig.AppTitle;
             // Only the designer columns fxh, fimg, name and addtime are shown.
-            grddh.AutoGenerateColumns = false;
-            grddh.DataSource = config.DTCJ;
+            grdcj.AutoGenerateColumns = false;
+            grdcj.DataSource = config.DTCJ;
             _config = config;
         }
 
         private void tldel_Click(object sender, EventArgs e)
         {
-            if (grddh.SelectedRows.Count == 0)
+            if (grdcj.SelectedRows.Count == 0)
             {
                 Msg.ShowMsg("请选择要删除的行");
                 return;
@@ -34,7 +34,7 @@ namespace WeiXin3D
                 }
                 // Each winner is deleted remotely by id, token and event id, then removed from
                 // DTCJ. Rows with no DataRowView are skipped.
-                foreach (DataGridViewRow dr in grddh.SelectedRows)
+                foreach (DataGridViewRow dr in grdcj.SelectedRows)
                 {
                     var drv = dr.DataBoundItem as DataRowView;
                     if (drv != null)
@@ -48,16 +48,16 @@ namespace WeiXin3D
             }
         }
 
-        private void grddh_RowStateChanged(object sender, DataGridViewRowStateChangedEventArgs e)
+        private void grdcj_RowStateChanged(object sender, DataGridViewRowStateChangedEventArgs e)
         {
           
         }
 
-        private void grddh_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
+        private void grdcj_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
         {
             // A winner without a photo has fimg DBNull, which Mono's image cell fails to convert
             // on every paint, so it is shown as no image.
-            if (e.Value == DBNull.Value && grddh.Columns[e.ColumnIndex] == colimg)
+            if (e.Value == DBNull.Value && grdcj.Columns[e.ColumnIndex] == colimg)
             {
                 e.Value = null;
                 e.FormattingApplied = true;
@@ -70,7 +70,7 @@ namespace WeiXin3D
             // table DTCJ now holds.
             _config.DTCJ = null;
             frmMain.GetInstance(_config).LoadCJResult();
-            grddh.DataSource = _config.DTCJ;
+            grdcj.DataSource = _config.DTCJ;
         }
     }
 }

@@ -152,7 +152,7 @@ namespace WeiXin3D.Tests
             using (frmCJResult f = new frmCJResult(config))
             {
                 f.Show();
-                DataGridView grid = (DataGridView)UI.Get(f, "grddh");
+                DataGridView grid = (DataGridView)UI.Get(f, "grdcj");
                 grid.ClearSelection();
                 Assert.Equal(new[] { "Information: 请选择要删除的行" }, UI.Run(() => UI.Click(f, "tldel")));
 
