@@ -156,12 +156,12 @@ namespace RallaDex.Services.Client
                 }
             }
             //增加Http请求头信息
-            foreach (var key in requestHeaders.Keys)
+            foreach (string key in requestHeaders.Keys)
             {
                 // Headers that HttpWebRequest reserves for its own properties, such as
                 // Content-Type or User-Agent, make Add throw, so set those through the matching
                 // properties.
-                request.Headers.Add((string)key, requestHeaders[(string)key]);
+                request.Headers.Add(key, requestHeaders[key]);
             }
             //创建代理服务器对象 
             if (WebProxy != System.Net.WebRequest.DefaultWebProxy)
@@ -171,8 +171,7 @@ namespace RallaDex.Services.Client
             //Post数据
             if (!String.IsNullOrEmpty(PostData))
             {
-                byte[] bytedata = null;
-                bytedata = PostDataEncoding.GetBytes(PostData);
+                byte[] bytedata = PostDataEncoding.GetBytes(PostData);
                 request.ContentLength = bytedata.Length;
                 // Opening the request stream fixes the method and headers, so nothing should
                 // change them after CreateRequest returns.
