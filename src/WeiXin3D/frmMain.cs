@@ -270,8 +270,7 @@ namespace WeiXin3D
                     DataRow[] rows = config.DTUser.Select("id='" + uid + "'");
                     if (rows.Length > 0)
                     {
-                        string name = rows[0]["nickname"].ToString();
-                        r["name"] = name;
+                        r["name"] = rows[0]["nickname"].ToString();
                     }
                     else
                     {
@@ -318,11 +317,9 @@ namespace WeiXin3D
         /// <returns></returns>
         private DateTime ConvertDateTimeByUnixTime(string timeStamp)
         {
-            DateTime dtStart = DateTime.MinValue;
             DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1)); // 当地时区
             double lTime = Convert.ToDouble(timeStamp);
-            dtStart = startTime.AddMilliseconds(lTime);
-            return dtStart;
+            return startTime.AddMilliseconds(lTime);
         }
 
         /// <summary>
